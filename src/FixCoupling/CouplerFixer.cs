@@ -19,6 +19,23 @@ namespace FixCoupling
         
         #region Static methods
 
+        /// <summary>
+        /// FixCoupling.exe [/fix] FOLDER, where FOLDER is TRAINS\TRAINSET\name inside an MSTS folder.
+        /// </summary>
+        public static void Main(string[] args)
+        {
+            bool fix = args.Length == 2 && string.Compare(args[0], "/fix", true) == 0;
+            if (args.Length != (fix ? 2 : 1))
+            {
+                Console.WriteLine("Usage: FixCoupling.exe [/fix] FOLDER");
+                return;
+            }
+            string folder = Path.GetFullPath(args[args.Length - 1]).TrimEnd('\\', '/');
+            MSTSPath.DefaultLocation = Path.GetDirectoryName(Path.GetDirectoryName(Path.GetDirectoryName(folder)));
+            if (fix) FixDirectory(folder);
+            else CheckDirectory(folder);
+        }
+
         public static void CheckDirectory(string path)
         {
             // Only the top folder is scanned. The extension match ignores case.
@@ -251,7 +268,7 @@ namespace FixCoupling
 							string comment = inf.ReadDelimitedItem();
 							int index;
 							if ((index = comment.IndexOf("SOLLENEX PHYSICS ")) != -1)
-							this.SOLLENEXPhysicsVersion = "SOLLENEX PHYSICS " + comment.Substring(index+12).Split(new char[]{' ', '"'},2)[0];
+							this.SOLLENEXPhysicsVersion = "SOLLENEX PHYSICS " + comment.Substring(index+17).Split(new char[]{' ', '"'},2)[0];
 							break;
 						case "InertiaTensor":
 						case "CentreOfGravity":
