@@ -29,7 +29,7 @@ namespace GarraDor
         private CarList                 AvailableCars;
         private ActFile                 actFile;
         private WeatherHistory.DailyData weather;
-        private Random                  Random;
+        private Random                  Random = new Random();
 
         public static SeasonType SeasonFromMonth(int month)
         {
@@ -1448,7 +1448,17 @@ namespace GarraDor
             }
         }
 
-        public FlagStop[] FlagStops;
+        // Where train 9 may be flagged. The signal indexes and places are placeholders for the
+        // route's own.
+        public FlagStop[] FlagStops = new FlagStop[]
+        {
+            new FlagStop(1, "Westminster", -11282, 14476, 120.0f, 310.0f),
+            new FlagStop(2, "Glanworth", -11282, 14475, 120.0f, -420.0f),
+            new FlagStop(3, "Yarmouth", -11282, 14474, 120.0f, 260.0f),
+            new FlagStop(4, "Whites", -11282, 14473, 120.0f, -510.0f),
+            new FlagStop(5, "St. Thomas", -11282, 14472, 120.0f, 150.0f),
+            new FlagStop(6, "Port Stanley", -11282, 14470, 120.0f, -300.0f)
+        };
 
         private void PlaceFlagStops(int noStops)
         {
@@ -1470,7 +1480,7 @@ namespace GarraDor
             for (int i = 0;i < noStops;i++)
             {
                 // Indexes the first noStops entries of the shuffled copy. noStops must not exceed
-                // FlagStops.Length, and FlagStops must be assigned before this runs.
+                // FlagStops.Length.
                 FlagStop signal = (FlagStop) stops[i];
 
                 actFile.Tr_Activity.Tr_Activity_File.ActivityFailedSignals.Add(signal.SignalIndex);
@@ -1959,12 +1969,11 @@ namespace GarraDor
 
        #region Roster Reports
 
-        public Hashtable RosterRecords;
+        public Hashtable RosterRecords = new Hashtable();
 
         private void RosterRecord(Spot spot, ArrayList newWaybills)
         {
-            // RosterRecords must be assigned before any AddConsist call, or this line throws
-            // NullReferenceException. Entries are keyed by Spot instance.
+            // Entries are keyed by Spot instance.
             ArrayList spotWaybills = (ArrayList) RosterRecords[spot];
 
             if (spotWaybills == null)

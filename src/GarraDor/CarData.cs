@@ -9,11 +9,11 @@ namespace GarraDor
     {
         public Trainset Trainset;
         public CarID CarID;
-        public double Length
+        public float Length
         {
             get
             {
-                return Trainset.WagFile.Length;
+                return (float)Trainset.WagFile.Length;
             }
         }
         /// <summary>

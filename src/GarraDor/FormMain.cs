@@ -253,6 +253,50 @@ namespace GarraDor
 				Notepad( briefingFilePath );
 		}
 
+		private void button1_Click(object sender, System.EventArgs e)
+		{
+			SelectorClass selector = (SelectorClass)comboBoxService.SelectedItem;
+			ActivityMaker activityMaker = new ActivityMaker();
+			DateTime date = dateTimePickerStart.Value;
+			if(radioButtonHard.Checked)
+				activityMaker.Difficulty = Difficulty.Hard;
+			else if(radioButtonMedium.Checked)
+				activityMaker.Difficulty = Difficulty.Medium;
+			else
+				activityMaker.Difficulty = Difficulty.Easy;
+			activityMaker.V2Compatible = checkBoxV2Compatible.Checked;
+			// "- Default -" is a plain string: no consist, so the maker builds its own.
+			PowerListItem power = comboBoxPower.SelectedItem as PowerListItem;
+			activityMaker.PlayerConsist = power == null ? null : power.ConsistName;
+			activityMaker.FillRate = 1;
+			try
+			{
+				activityMaker.ActivityStart = new DateTime(date.Year,date.Month,date.Day,(int)numericUpDownHour.Value,0,0);
+				ActivityMaker.ClearGameSaves(selector.ActivityTemplate);
+				switch(selector.ActivityTemplate)
+				{
+					case "X67.ACT":
+						activityMaker.X67();
+						break;
+					case "X66.ACT":
+						activityMaker.X66();
+						break;
+					case "T09.ACT":
+						activityMaker.T09();
+						break;
+					case "LS1.ACT":
+						activityMaker.LS1();
+						break;
+				}
+				activityMaker.GenerateRosterReport();
+				ShowBriefing(selector.ActivityTemplate);
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message,"GarraDor Error");
+			}
+		}
+
 		private void buttonRoster_Click(object sender, System.EventArgs e)
 		{
 			FormRoster formRoster = new FormRoster();

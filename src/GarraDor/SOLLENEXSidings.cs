@@ -678,134 +678,134 @@ namespace GarraDor
         /// The first argument is the spot's name, not its field name. If it is passed to
         /// GetSidingItem, it must equal a siding name in the route file exactly, case included.
         /// </summary>
-        public Spot SOLLENEXTrestle = new Spot("L&PS Coal Trestle", Fill.family, Facing.east, 1);
-        public Spot McManusTrestle = new Spot("L McManus Coal Trestle", Fill.family, Facing.east, 1);
-        public Spot Silverwoods = new Spot("Silverwoods", Fill.furnished, Facing.east, 1);
-        public Spot LMCR1 = new Spot("L MCR 1", Fill.furnished, Facing.east, 1);
-        public Spot LMCR2 = new Spot("L MCR 2", Fill.furnished, Facing.east, 1);
-        public Spot LMCR3 = new Spot("L MCR 3", Fill.furnished, Facing.east, 1);
-        public Spot LTeam = new Spot("L Team", Fill.furnished, Facing.east, 1);
-        public Spot LFreightShed1 = new Spot("L Freight Shed 1", Fill.furnished, Facing.east, 1);
-        public Spot LFreightShed2 = new Spot("L Freight Shed 2", Fill.furnished, Facing.east, 1);
-        public Spot LFreightShed3 = new Spot("L Freight Shed 3", Fill.furnished, Facing.west, 0);
-        public Spot LFreightShed4 = new Spot("L Freight Shed 4", Fill.furnished, Facing.west, 0);
-        public Spot SamsoneFruit = new Spot("Samsone Fruit", Fill.furnished, Facing.neither, 1);
-        public Spot LMCRShedN = new Spot("L MCR Freight Shed N", Fill.furnished, Facing.west, 0);
-        public Spot LMCRShedS = new Spot("L MCR Freight Shed S", Fill.furnished, Facing.west, 0);
-        public Spot LMCRTeam = new Spot("L MCR Team", Fill.furnished, Facing.west, 0);
-        public Spot LCaboose = new Spot("L Caboose", Fill.furnished, Facing.east, 1);
+        public Spot SOLLENEXTrestle = new Spot("L&PS Coal Trestle", Fill.FromA, Facing.North, 1);
+        public Spot McManusTrestle = new Spot("L McManus Coal Trestle", Fill.FromA, Facing.North, 1);
+        public Spot Silverwoods = new Spot("Silverwoods", Fill.FromB, Facing.North, 1);
+        public Spot LMCR1 = new Spot("L MCR 1", Fill.FromB, Facing.North, 1);
+        public Spot LMCR2 = new Spot("L MCR 2", Fill.FromB, Facing.North, 1);
+        public Spot LMCR3 = new Spot("L MCR 3", Fill.FromB, Facing.North, 1);
+        public Spot LTeam = new Spot("L Team", Fill.FromB, Facing.North, 1);
+        public Spot LFreightShed1 = new Spot("L Freight Shed 1", Fill.FromB, Facing.North, 1);
+        public Spot LFreightShed2 = new Spot("L Freight Shed 2", Fill.FromB, Facing.North, 1);
+        public Spot LFreightShed3 = new Spot("L Freight Shed 3", Fill.FromB, Facing.South, 0);
+        public Spot LFreightShed4 = new Spot("L Freight Shed 4", Fill.FromB, Facing.South, 0);
+        public Spot SamsoneFruit = new Spot("Samsone Fruit", Fill.FromB, Facing.Both, 1);
+        public Spot LMCRShedN = new Spot("L MCR Freight Shed N", Fill.FromB, Facing.South, 0);
+        public Spot LMCRShedS = new Spot("L MCR Freight Shed S", Fill.FromB, Facing.South, 0);
+        public Spot LMCRTeam = new Spot("L MCR Team", Fill.FromB, Facing.South, 0);
+        public Spot LCaboose = new Spot("L Caboose", Fill.FromB, Facing.North, 1);
         /// <summary>
         /// The trailing true also appears on the other interchange spots, on PSTrack4 and PSTrack5,
         /// and on M&amp;B 1 to 4. CNInterchange's shipments are filled from CN at the end of
         /// AssignShipments.
         /// </summary>
-        public Spot CNInterchange = new Spot("CN Interchange", Fill.furnished, Facing.east, 1, true);
+        public Spot CNInterchange = new Spot("CN Interchange", Fill.FromB, Facing.North, 1, true);
 
-        public Spot BurwellFurniture = new Spot("Burwell Furniture", Fill.family, Facing.neither, 0);
-        public Spot StirlingFuels = new Spot("Stirling Fuels", Fill.family, Facing.neither, 0);
-        public Spot BurwellCoalYard = new Spot("Burwell Coal Yard", Fill.family, Facing.neither, 0);
-        public Spot ColborneBuilderSupply = new Spot("Colborne Builder Supply", Fill.family, Facing.neither, 0);
-        public Spot JohnMann = new Spot("John Mann", Fill.family, Facing.neither, 0);
+        public Spot BurwellFurniture = new Spot("Burwell Furniture", Fill.FromA, Facing.Both, 0);
+        public Spot StirlingFuels = new Spot("Stirling Fuels", Fill.FromA, Facing.Both, 0);
+        public Spot BurwellCoalYard = new Spot("Burwell Coal Yard", Fill.FromA, Facing.Both, 0);
+        public Spot ColborneBuilderSupply = new Spot("Colborne Builder Supply", Fill.FromA, Facing.Both, 0);
+        public Spot JohnMann = new Spot("John Mann", Fill.FromA, Facing.Both, 0);
 
-        public Spot MOWTrack = new Spot("MOW Track", Fill.family, Facing.east, 0);
-        public Spot CabooseTrack = new Spot("L Caboose S", Fill.family, Facing.east, 0);
-        public Spot Carshop2 = new Spot("Carshop 2", Fill.family, Facing.neither, 0);
-        public Spot Carshop3 = new Spot("Carshop 3", Fill.family, Facing.neither, 0);
-        public Spot Carshop4 = new Spot("Carshop 4", Fill.family, Facing.neither, 0);
-        public Spot Carshop5 = new Spot("Carshop 5", Fill.furnished, Facing.neither, 0);
-        public Spot CarShedE = new Spot("CarShed E", Fill.furnished, Facing.east, 1);
-        public Spot CarShedW = new Spot("CarShed W", Fill.furnished, Facing.east, 1);
+        public Spot MOWTrack = new Spot("MOW Track", Fill.FromA, Facing.North, 0);
+        public Spot CabooseTrack = new Spot("L Caboose S", Fill.FromA, Facing.North, 0);
+        public Spot Carshop2 = new Spot("Carshop 2", Fill.FromA, Facing.Both, 0);
+        public Spot Carshop3 = new Spot("Carshop 3", Fill.FromA, Facing.Both, 0);
+        public Spot Carshop4 = new Spot("Carshop 4", Fill.FromA, Facing.Both, 0);
+        public Spot Carshop5 = new Spot("Carshop 5", Fill.FromB, Facing.Both, 0);
+        public Spot CarShedE = new Spot("CarShed E", Fill.FromB, Facing.North, 1);
+        public Spot CarShedW = new Spot("CarShed W", Fill.FromB, Facing.North, 1);
 
-        public Spot LTrack1 = new Spot("L Track 1", Fill.family, Facing.west, 131);
-        public Spot LTrack2 = new Spot("L Track 2", Fill.furnished, Facing.west, 0);
-        public Spot LTrack3 = new Spot("L Track 3", Fill.family, Facing.west, 131);
-        public Spot LTrack4 = new Spot("L Track 4", Fill.family, Facing.west, 131);
+        public Spot LTrack1 = new Spot("L Track 1", Fill.FromA, Facing.South, 131);
+        public Spot LTrack2 = new Spot("L Track 2", Fill.FromB, Facing.South, 0);
+        public Spot LTrack3 = new Spot("L Track 3", Fill.FromA, Facing.South, 131);
+        public Spot LTrack4 = new Spot("L Track 4", Fill.FromA, Facing.South, 131);
 
-        public Spot LTrack1N = new Spot("L Track 1N", Fill.furnished, Facing.west, 131);
-        public Spot LTrack2N = new Spot("L Track 2N", Fill.family, Facing.west, 0);
-        public Spot LTrack3N = new Spot("L Track 3N", Fill.furnished, Facing.west, 131);
-        public Spot LTrack4N = new Spot("L Track 4N", Fill.furnished, Facing.west, 131);
+        public Spot LTrack1N = new Spot("L Track 1N", Fill.FromB, Facing.South, 131);
+        public Spot LTrack2N = new Spot("L Track 2N", Fill.FromA, Facing.South, 0);
+        public Spot LTrack3N = new Spot("L Track 3N", Fill.FromB, Facing.South, 131);
+        public Spot LTrack4N = new Spot("L Track 4N", Fill.FromB, Facing.South, 131);
 
-        public Spot Lawrason = new Spot("Lawrason", Fill.family, Facing.east, 1);
-        public Spot McClaryPigIronYard = new Spot("McClary Pig Iron Yard", Fill.family, Facing.east, 1);
-        public Spot McClarySteelStorage = new Spot("McClary Steel Storage", Fill.family, Facing.neither, 0);
-        public Spot McClaryEnameling = new Spot("McClary Enameling", Fill.family, Facing.neither, 0);
-        public Spot McClaryLumberSheds = new Spot("McClary Lumber Sheds", Fill.family, Facing.east, 1);
-        public Spot McClaryFurnaceDept = new Spot("McClary Furnace Dept", Fill.family, Facing.east, 1);
-        public Spot McClaryWarehouse = new Spot("McClary Warehouse", Fill.family, Facing.east, 1);
-        public Spot McClaryPowerHouseW = new Spot("McClary Power House W", Fill.furnished, Facing.neither, 1);
-        public Spot McClaryPowerHouseE = new Spot("McClary Power House E", Fill.furnished, Facing.east, 1);
-        public Spot LRM3 = new Spot("LRM 3", Fill.family, Facing.east, 1);
-        public Spot LRM2S = new Spot("LRM 2S", Fill.family, Facing.west, 0);
-        public Spot LRM2N = new Spot("LRM 2N", Fill.family, Facing.west, 0);
-        public Spot LRM1 = new Spot("LRM 1", Fill.furnished, Facing.neither, 0);
-        public Spot LRMCrusher = new Spot("LRM Crusher", Fill.family, Facing.neither, 0);
-        public Spot BradleyEssery = new Spot("Bradley & Essery", Fill.family, Facing.east, 1);
-        public Spot Woollatt = new Spot("Woollatt", Fill.family, Facing.east, 1);
-        public Spot Hoffman = new Spot("Hoffman", Fill.furnished, Facing.east, 1);
+        public Spot Lawrason = new Spot("Lawrason", Fill.FromA, Facing.North, 1);
+        public Spot McClaryPigIronYard = new Spot("McClary Pig Iron Yard", Fill.FromA, Facing.North, 1);
+        public Spot McClarySteelStorage = new Spot("McClary Steel Storage", Fill.FromA, Facing.Both, 0);
+        public Spot McClaryEnameling = new Spot("McClary Enameling", Fill.FromA, Facing.Both, 0);
+        public Spot McClaryLumberSheds = new Spot("McClary Lumber Sheds", Fill.FromA, Facing.North, 1);
+        public Spot McClaryFurnaceDept = new Spot("McClary Furnace Dept", Fill.FromA, Facing.North, 1);
+        public Spot McClaryWarehouse = new Spot("McClary Warehouse", Fill.FromA, Facing.North, 1);
+        public Spot McClaryPowerHouseW = new Spot("McClary Power House W", Fill.FromB, Facing.Both, 1);
+        public Spot McClaryPowerHouseE = new Spot("McClary Power House E", Fill.FromB, Facing.North, 1);
+        public Spot LRM3 = new Spot("LRM 3", Fill.FromA, Facing.North, 1);
+        public Spot LRM2S = new Spot("LRM 2S", Fill.FromA, Facing.South, 0);
+        public Spot LRM2N = new Spot("LRM 2N", Fill.FromA, Facing.South, 0);
+        public Spot LRM1 = new Spot("LRM 1", Fill.FromB, Facing.Both, 0);
+        public Spot LRMCrusher = new Spot("LRM Crusher", Fill.FromA, Facing.Both, 0);
+        public Spot BradleyEssery = new Spot("Bradley & Essery", Fill.FromA, Facing.North, 1);
+        public Spot Woollatt = new Spot("Woollatt", Fill.FromA, Facing.North, 1);
+        public Spot Hoffman = new Spot("Hoffman", Fill.FromB, Facing.North, 1);
 
-        public Spot LRichardsN = new Spot("L Richards Wilcox N", Fill.family, Facing.east, 1);
-        public Spot LRichardsS = new Spot("L Richards Wilcox S", Fill.furnished, Facing.neither, 0);
-        public Spot LBeattyN = new Spot("L Beatty N", Fill.furnished, Facing.east, 1);
-        public Spot LBeattyS = new Spot("L Beatty S", Fill.furnished, Facing.east, 1);
-        public Spot WMHReception = new Spot("WMH Reception", Fill.furnished, Facing.neither, 1);
-        public Spot WMHWest = new Spot("WMH W", Fill.furnished, Facing.neither, 1);
-        public Spot WMHEast = new Spot("WMH E", Fill.family, Facing.neither, 0);
-        public Spot BuchananSubStation = new Spot("Buchanan Sub Station", Fill.furnished, Facing.east, 1);
-        public Spot BuchananCableYard = new Spot("Buchanan Cable Yard", Fill.family, Facing.east, 1);
-        public Spot WMTeam = new Spot("WM Team", Fill.family, Facing.neither, 0);
-        public Spot GTeam = new Spot("G Team", Fill.family, Facing.neither, 0);
-        public Spot STWInterchange = new Spot("ST W Interchange", Fill.family, Facing.neither, 1);
-        public Spot STImperialOil = new Spot("ST Imperial Oil", Fill.furnished, Facing.neither, 0);
-        public Spot STElginHandlesN = new Spot("ST Elgin Handles N", Fill.furnished, Facing.east, 0);
-        public Spot STElginHandlesS = new Spot("ST Elgin Handles S", Fill.furnished, Facing.neither, 1);
-        public Spot STFreightShed = new Spot("ST Freight Shed", Fill.family, Facing.neither, 0);
-        public Spot STStation = new Spot("ST Station", Fill.furnished, Facing.neither, 1);
-        public Spot STStationTrackEE = new Spot("ST Station Track EE", Fill.furnished, Facing.west, 0);
-        public Spot SutherlandPress = new Spot("Sutherland Press", Fill.furnished, Facing.east, 0);
-        public Spot MCRHouseTrack = new Spot("MCR House Track", Fill.family, Facing.neither, 0);
-        public Spot STMCRInterchangeE = new Spot("ST MCR Interchange E", Fill.family, Facing.neither, 0, true);
-        public Spot STMCRInterchangeW = new Spot("ST MCR Interchange W", Fill.furnished, Facing.neither, 1, true);
-        public Spot CampbellMill = new Spot("Campbell Mill", Fill.furnished, Facing.neither, 0);
-        public Spot STTurnvilleCoal = new Spot("ST Turnville Coal", Fill.family, Facing.east, 1);
-        public Spot STBinghamBean = new Spot("ST Bingham Bean", Fill.furnished, Facing.neither, 0);
-        public Spot STMcManusCoal = new Spot("ST McManus Coal", Fill.family, Facing.neither, 0);
-        public Spot STEdisonPhonographE = new Spot("ST Edison Phonograph E", Fill.family, Facing.neither, 0);
-        public Spot STEdisonPhonographW = new Spot("ST Edison Phonograph W", Fill.family, Facing.neither, 0);
+        public Spot LRichardsN = new Spot("L Richards Wilcox N", Fill.FromA, Facing.North, 1);
+        public Spot LRichardsS = new Spot("L Richards Wilcox S", Fill.FromB, Facing.Both, 0);
+        public Spot LBeattyN = new Spot("L Beatty N", Fill.FromB, Facing.North, 1);
+        public Spot LBeattyS = new Spot("L Beatty S", Fill.FromB, Facing.North, 1);
+        public Spot WMHReception = new Spot("WMH Reception", Fill.FromB, Facing.Both, 1);
+        public Spot WMHWest = new Spot("WMH W", Fill.FromB, Facing.Both, 1);
+        public Spot WMHEast = new Spot("WMH E", Fill.FromA, Facing.Both, 0);
+        public Spot BuchananSubStation = new Spot("Buchanan Sub Station", Fill.FromB, Facing.North, 1);
+        public Spot BuchananCableYard = new Spot("Buchanan Cable Yard", Fill.FromA, Facing.North, 1);
+        public Spot WMTeam = new Spot("WM Team", Fill.FromA, Facing.Both, 0);
+        public Spot GTeam = new Spot("G Team", Fill.FromA, Facing.Both, 0);
+        public Spot STWInterchange = new Spot("ST W Interchange", Fill.FromA, Facing.Both, 1);
+        public Spot STImperialOil = new Spot("ST Imperial Oil", Fill.FromB, Facing.Both, 0);
+        public Spot STElginHandlesN = new Spot("ST Elgin Handles N", Fill.FromB, Facing.North, 0);
+        public Spot STElginHandlesS = new Spot("ST Elgin Handles S", Fill.FromB, Facing.Both, 1);
+        public Spot STFreightShed = new Spot("ST Freight Shed", Fill.FromA, Facing.Both, 0);
+        public Spot STStation = new Spot("ST Station", Fill.FromB, Facing.Both, 1);
+        public Spot STStationTrackEE = new Spot("ST Station Track EE", Fill.FromB, Facing.South, 0);
+        public Spot SutherlandPress = new Spot("Sutherland Press", Fill.FromB, Facing.North, 0);
+        public Spot MCRHouseTrack = new Spot("MCR House Track", Fill.FromA, Facing.Both, 0);
+        public Spot STMCRInterchangeE = new Spot("ST MCR Interchange E", Fill.FromA, Facing.Both, 0, true);
+        public Spot STMCRInterchangeW = new Spot("ST MCR Interchange W", Fill.FromB, Facing.Both, 1, true);
+        public Spot CampbellMill = new Spot("Campbell Mill", Fill.FromB, Facing.Both, 0);
+        public Spot STTurnvilleCoal = new Spot("ST Turnville Coal", Fill.FromA, Facing.North, 1);
+        public Spot STBinghamBean = new Spot("ST Bingham Bean", Fill.FromB, Facing.Both, 0);
+        public Spot STMcManusCoal = new Spot("ST McManus Coal", Fill.FromA, Facing.Both, 0);
+        public Spot STEdisonPhonographE = new Spot("ST Edison Phonograph E", Fill.FromA, Facing.Both, 0);
+        public Spot STEdisonPhonographW = new Spot("ST Edison Phonograph W", Fill.FromA, Facing.Both, 0);
 
-        public Spot PPMInterchange = new Spot("P PM Interchange", Fill.furnished, Facing.east, 1, true);
-        public Spot PStillMfgW = new Spot("P Still Mfg W", Fill.family, Facing.east, 1);
-        public Spot PStillMfgE = new Spot("P Still Mfg E", Fill.family, Facing.east, 1);
-        public Spot PTrack1 = new Spot("P Track 1", Fill.family, Facing.west, 1);
-        public Spot PTrack2 = new Spot("P Track 2", Fill.family, Facing.west, 1);
-        public Spot PTrack3 = new Spot("P Track 3", Fill.furnished, Facing.west, 1);
-        public Spot PTrack4 = new Spot("P Track 4", Fill.family, Facing.west, 1);
-        public Spot WTrack1 = new Spot("W Track 1", Fill.furnished, Facing.neither, 0);
-        public Spot WTrack2 = new Spot("W Track 2", Fill.furnished, Facing.neither, 0);
-        public Spot WStockpens = new Spot("W Stockpens", Fill.furnished, Facing.neither, 0);
-        public Spot PSMcCollFrontenac = new Spot("PS McColl Frontenac", Fill.family, Facing.neither, 0);
-        public Spot PSStationE = new Spot("PS Station E", Fill.family, Facing.neither, 0);
-        public Spot PSStationW = new Spot("PS Station W", Fill.family, Facing.neither, 0);
-        public Spot PSLumber = new Spot("PS Lumber", Fill.furnished, Facing.neither, 0);
-        public Spot PSCoal = new Spot("PS Coal", Fill.furnished, Facing.neither, 0);
-        public Spot PSOil = new Spot("PS Oil", Fill.furnished, Facing.neither, 0);
-        public Spot PSGrain = new Spot("PS Grain Elevator", Fill.family, Facing.neither, 1);
-        public Spot PSCBDock1 = new Spot("PS C&B Dock 1", Fill.furnished, Facing.neither, 0);
-        public Spot PSCBDock2 = new Spot("PS C&B Dock 2", Fill.furnished, Facing.neither, 0);
-        public Spot PSCBDock3 = new Spot("PS C&B Dock 3", Fill.furnished, Facing.neither, 0);
-        public Spot PSCustomsWHE = new Spot("PS Customs WH E", Fill.family, Facing.neither, 0);
-        public Spot PSCustomsWHW = new Spot("PS Customs WH W", Fill.furnished, Facing.neither, 0);
-        public Spot PSFertilizer = new Spot("PS Fertilizer", Fill.furnished, Facing.east, 0);
-        public Spot PSTrack4 = new Spot("PS Track 4", Fill.furnished, Facing.neither, 0, true);
-        public Spot PSTrack5 = new Spot("PS Track 5", Fill.furnished, Facing.neither, 0, true);
-        public Spot PSTrack6 = new Spot("PS Track 6", Fill.furnished, Facing.neither, 0);
-        public Spot PSTrack9 = new Spot("PS Track 9", Fill.family, Facing.neither, 0);
-        public Spot MB1 = new Spot("M&B 1", Fill.furnished, Facing.neither, 0, true);
-        public Spot MB2 = new Spot("M&B 2", Fill.furnished, Facing.neither, 0, true);
-        public Spot MB3 = new Spot("M&B 3", Fill.furnished, Facing.neither, 0, true);
-        public Spot MB4 = new Spot("M&B 4", Fill.furnished, Facing.neither, 0, true);
-        public Spot BeachN = new Spot("Beach N", Fill.furnished, Facing.neither, 1);
-        public Spot BeachS = new Spot("Beach S", Fill.family, Facing.neither, 0);
+        public Spot PPMInterchange = new Spot("P PM Interchange", Fill.FromB, Facing.North, 1, true);
+        public Spot PStillMfgW = new Spot("P Still Mfg W", Fill.FromA, Facing.North, 1);
+        public Spot PStillMfgE = new Spot("P Still Mfg E", Fill.FromA, Facing.North, 1);
+        public Spot PTrack1 = new Spot("P Track 1", Fill.FromA, Facing.South, 1);
+        public Spot PTrack2 = new Spot("P Track 2", Fill.FromA, Facing.South, 1);
+        public Spot PTrack3 = new Spot("P Track 3", Fill.FromB, Facing.South, 1);
+        public Spot PTrack4 = new Spot("P Track 4", Fill.FromA, Facing.South, 1);
+        public Spot WTrack1 = new Spot("W Track 1", Fill.FromB, Facing.Both, 0);
+        public Spot WTrack2 = new Spot("W Track 2", Fill.FromB, Facing.Both, 0);
+        public Spot WStockpens = new Spot("W Stockpens", Fill.FromB, Facing.Both, 0);
+        public Spot PSMcCollFrontenac = new Spot("PS McColl Frontenac", Fill.FromA, Facing.Both, 0);
+        public Spot PSStationE = new Spot("PS Station E", Fill.FromA, Facing.Both, 0);
+        public Spot PSStationW = new Spot("PS Station W", Fill.FromA, Facing.Both, 0);
+        public Spot PSLumber = new Spot("PS Lumber", Fill.FromB, Facing.Both, 0);
+        public Spot PSCoal = new Spot("PS Coal", Fill.FromB, Facing.Both, 0);
+        public Spot PSOil = new Spot("PS Oil", Fill.FromB, Facing.Both, 0);
+        public Spot PSGrain = new Spot("PS Grain Elevator", Fill.FromA, Facing.Both, 1);
+        public Spot PSCBDock1 = new Spot("PS C&B Dock 1", Fill.FromB, Facing.Both, 0);
+        public Spot PSCBDock2 = new Spot("PS C&B Dock 2", Fill.FromB, Facing.Both, 0);
+        public Spot PSCBDock3 = new Spot("PS C&B Dock 3", Fill.FromB, Facing.Both, 0);
+        public Spot PSCustomsWHE = new Spot("PS Customs WH E", Fill.FromA, Facing.Both, 0);
+        public Spot PSCustomsWHW = new Spot("PS Customs WH W", Fill.FromB, Facing.Both, 0);
+        public Spot PSFertilizer = new Spot("PS Fertilizer", Fill.FromB, Facing.North, 0);
+        public Spot PSTrack4 = new Spot("PS Track 4", Fill.FromB, Facing.Both, 0, true);
+        public Spot PSTrack5 = new Spot("PS Track 5", Fill.FromB, Facing.Both, 0, true);
+        public Spot PSTrack6 = new Spot("PS Track 6", Fill.FromB, Facing.Both, 0);
+        public Spot PSTrack9 = new Spot("PS Track 9", Fill.FromA, Facing.Both, 0);
+        public Spot MB1 = new Spot("M&B 1", Fill.FromB, Facing.Both, 0, true);
+        public Spot MB2 = new Spot("M&B 2", Fill.FromB, Facing.Both, 0, true);
+        public Spot MB3 = new Spot("M&B 3", Fill.FromB, Facing.Both, 0, true);
+        public Spot MB4 = new Spot("M&B 4", Fill.FromB, Facing.Both, 0, true);
+        public Spot BeachN = new Spot("Beach N", Fill.FromB, Facing.Both, 1);
+        public Spot BeachS = new Spot("Beach S", Fill.FromA, Facing.Both, 0);
 
         #endregion
 
@@ -815,11 +815,11 @@ namespace GarraDor
         /// The yard spots use shorter constructors with no Fill, and only Wabash and MB pass a
         /// Facing. In AssignShipments, Wabash, PM, CN and MCR ship every car type.
         /// </summary>
-        public Spot Wabash = new Spot("Wabash", Facing.neither, true);
+        public Spot Wabash = new Spot("Wabash", Facing.Both, true);
         public Spot PM = new Spot("PM", true);
         public Spot CN = new Spot("CN", true);
         public Spot MCR = new Spot("MCR", true);
-        public Spot MB = new Spot("MB", Facing.neither, true);
+        public Spot MB = new Spot("MB", Facing.Both, true);
 
         #endregion
 
@@ -829,15 +829,15 @@ namespace GarraDor
         /// These passing sidings come in Siding/Main pairs, and AssignShipments gives them no
         /// shipments.
         /// </summary>
-        public Spot WestminsterSiding = new Spot("Westminster Siding", Fill.furnished, Facing.west, 0);
-        public Spot WestminsterMain = new Spot("Westminster Main", Fill.furnished, Facing.west, 1);
-        public Spot GlanworthSiding = new Spot("Glanworth Siding", Fill.furnished, Facing.west, 0);
-        public Spot GlanworthMain = new Spot("Glanworth Main", Fill.furnished, Facing.west, 0);
+        public Spot WestminsterSiding = new Spot("Westminster Siding", Fill.FromB, Facing.South, 0);
+        public Spot WestminsterMain = new Spot("Westminster Main", Fill.FromB, Facing.South, 1);
+        public Spot GlanworthSiding = new Spot("Glanworth Siding", Fill.FromB, Facing.South, 0);
+        public Spot GlanworthMain = new Spot("Glanworth Main", Fill.FromB, Facing.South, 0);
 
-        public Spot YarmouthSiding = new Spot("Yarmouth Siding", Fill.family, Facing.west, 0);
-        public Spot YarmouthMain = new Spot("Yarmouth Main", Fill.family, Facing.west, 0);
-        public Spot WhitesSiding = new Spot("Whites Siding", Fill.furnished, Facing.west, 0);
-        public Spot WhitesMain = new Spot("Whites Main", Fill.furnished, Facing.west, 0);
+        public Spot YarmouthSiding = new Spot("Yarmouth Siding", Fill.FromA, Facing.South, 0);
+        public Spot YarmouthMain = new Spot("Yarmouth Main", Fill.FromA, Facing.South, 0);
+        public Spot WhitesSiding = new Spot("Whites Siding", Fill.FromB, Facing.South, 0);
+        public Spot WhitesMain = new Spot("Whites Main", Fill.FromB, Facing.South, 0);
 
         #endregion
 
@@ -1062,7 +1062,7 @@ namespace GarraDor
             // and replaced by one named "L Caboose", the same name LCaboose carries, so two spots
             // share that name in V2 mode. The group properties build a new array on every read, so
             // All picks up the replacement.
-            if (this.V2Compatible) this.CabooseTrack = new Spot("L Caboose", Fill.family, Facing.east, 1);
+            if (this.V2Compatible) this.CabooseTrack = new Spot("L Caboose", Fill.FromA, Facing.North, 1);
         }
 
         #region Data files
