@@ -59,7 +59,11 @@ namespace Tests
 		public void FixRewritesWhatItCanAndKeepsBackups()
 		{
 			string folder = CopySamples();
+			string okBoxcar = Path.Combine(folder, "OKBoxcar.wag");
+			File.WriteAllText(okBoxcar, File.ReadAllText(okBoxcar).Replace("Sound ( \"genfreightwag1.sms\" )", ""));
 			string output = Run("/fix", folder);
+			Assert.Contains("OKBoxcar.wag\t OK", output);
+			Assert.Null(new CouplerFixer.Wagon(okBoxcar).Sound);
 			Assert.Contains("Flatcar.wag\t OK", output);
 			Assert.Contains("Switcher.eng\t Can't fix!", output);
 			Assert.True(File.Exists(Path.Combine(folder, "Flatcar.OKwag")) && File.Exists(Path.Combine(folder, "Flatcar.OKsd")));

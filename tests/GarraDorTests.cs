@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using GarraDor;
 using OBNOREX;
@@ -195,6 +196,17 @@ namespace Tests
 				Assert.Equal(day, WeatherHistory.DailyDataFor(day).Date);
 			Assert.Equal(WeatherType.Clear, WeatherHistory.DailyDataFor(new DateTime(1927, 2, 1)).WeatherType);
 			Assert.Throws<Exception>(() => WeatherHistory.DailyDataFor(new DateTime(1928, 1, 1)));
+			File.WriteAllText(Weather, "1927-07-01,1927,7,1,,21.5,,-3.5,,,,,,,,0.5,,0,\n");
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				WeatherHistory.DailyData data = WeatherHistory.DailyDataFor(new DateTime(1927, 7, 1));
+				Assert.Equal(21.5f, data.MaxTempC);
+				Assert.Equal(-3.5f, data.MinTempC);
+				Assert.Equal(0.5f, data.Rainmm);
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 
 		[Fact]
@@ -230,6 +242,11 @@ namespace Tests
 		[Fact]
 		public void ShipmentsKeepRepeatsSoTheyWeightThePicks()
 		{
+			Install();
+			SOLLENEXSidings sidings = new SOLLENEXSidings(false);
+			Assert.Equal(2, Count(sidings.MCR.Shipments, "XM", sidings.LMCR2));
+			Assert.Equal(1, Count(sidings.MCR.Shipments, "HM COAL", sidings.LMCR3));
+			Assert.Equal(0, Count(sidings.MCR.Shipments, "HM COAL", sidings.LMCR1));
 			Spot spot = new Spot("Team", false), cn = new Spot("CN", true), pm = new Spot("PM", true);
 			spot.CreateOutgoing(new Spot[] { cn, cn, pm }, new string[] { "XM", "XM", "FM" });
 			Assert.Equal(9, spot.Shipments.Count);

@@ -140,6 +140,8 @@ namespace FixCoupling
 				// Reset so that couplings are counted from slot 0.
 				this.CouplingCount = 0;
                 STFReader stf = new STFReader(this.WagFilepath);
+				try
+				{
                 while(stf.Peek() > -1)
 				{	
 					string token = stf.ReadToken();
@@ -153,7 +155,11 @@ namespace FixCoupling
 						default: throw new STFError(stf, "Unexpected " + token);
 					}
 				}
+				}
+				finally
+				{
 				stf.Close();
+				}
             }
             
             public void ReadWagon(STFReader inf)
@@ -452,7 +458,7 @@ namespace FixCoupling
             public void RewriteWag()
             {
 							
-				if (Sound.ToLower().StartsWith("genfreightwag"))
+				if (Sound != null && Sound.ToLower().StartsWith("genfreightwag"))
 				{
 					string basepath = MSTSPath.Base() + "\\SOUND";
 					
@@ -597,6 +603,7 @@ namespace FixCoupling
                     stf.WriteLine(blowerLine);
                 }
                 stf.WriteLine();
+                if (Sound != null)
                 stf.WriteItem("  \tSound", Sound);
                 stf.WriteLine(")");
 

@@ -672,10 +672,10 @@ namespace GarraDor
 
                 // Only let engines carry 1 car
 
-                float carLength = (float) max * (float) car.Length;
-
                 if (max > 1 && !this.AvailableCars.Contains(car))
                     max = 1;
+
+                float carLength = (float) max * (float) car.Length;
 
                 if (length < carLength)
                 {
@@ -851,11 +851,11 @@ namespace GarraDor
                 else
                     i = Random.Next(8, 15);
 
-                carLength = i * (float) car.Length;
-
                 // Only let engines carry 1 car
                 if (i > 1 && !this.AvailableCars.Contains(car))
                     i = 1;
+
+                carLength = i * (float) car.Length;
 
                 length -= carLength;
 
@@ -906,11 +906,11 @@ namespace GarraDor
 
                 int i = Random.Next(8,25);
 
-                carLength = i * (float) car.Length;
-
                 // Only let engines carry 1 car
                 if (i > 1 && !this.AvailableCars.Contains(car))
                     i = 1;
+
+                carLength = i * (float) car.Length;
 
                 length -= carLength;
 

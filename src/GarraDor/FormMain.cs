@@ -128,9 +128,11 @@ namespace GarraDor
 			}
 			this.Text = this.Text + " " + Application.ProductVersion;
 
-			// Setting the picker's value raises ValueChanged, which calls UpdateFields and
-			// replaces the "textBox1" placeholders in the read-only boxes.
+			// Setting the picker's value raises ValueChanged, which calls UpdateFields, but not when
+			// the random date equals the preset one, so UpdateFields is called here as well to
+			// replace the "textBox1" placeholders in the read-only boxes.
 			Randomize();
+			UpdateFields();
 		}
 		private void FormMain_Load(object sender, System.EventArgs e)
 		{
@@ -301,6 +303,7 @@ namespace GarraDor
 		{
 			FormRoster formRoster = new FormRoster();
 			formRoster.ShowDialog();
+			formRoster.Dispose();
 	}
 
 		private void buttonSidings_Click(object sender, System.EventArgs e)
@@ -317,6 +320,7 @@ namespace GarraDor
 					streamWriter.WriteLine(s);
 			}
 			formResult.ShowDialog(this);
+			formResult.Dispose();
 		}
 
 		private void buttonCheck_Click(object sender, System.EventArgs e)

@@ -878,9 +878,9 @@ namespace GarraDor
             this.LMCR1.CreateOutgoing(otherRailroads, new[] { "XM", "RS" });
             this.LMCR1.CreateIncoming();
             this.LMCR2.CreateOutgoing(new[] { this.MCR }, new[] { "XM", "XM", "FM" });
-            this.LMCR1.CreateIncoming();
+            this.LMCR2.CreateIncoming();
             this.LMCR3.CreateOutgoing(new[] { this.MCR }, new[] { "HM MT" });
-            this.LMCR1.CreateIncoming(new[] { this.MCR }, new[] { "HM COAL" });
+            this.LMCR3.CreateIncoming(new[] { this.MCR }, new[] { "HM COAL" });
             // This is declared just before its first use at LFreightShed1; LTeam, just below,
             // still uses otherRailroads. After the four railroads it lists five local spots: ST
             // Freight Shed, PS Station E, PS Customs WH E, WM Team and G Team.

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using OBNOREX;
 
@@ -38,10 +39,10 @@ namespace GarraDor {
 					if(parts[0]==ymd) {
 						DailyData data = new DailyData();
 						data.Date = date;
-						data.MaxTempC = float.Parse(parts[5]);
-						data.MinTempC = float.Parse(parts[7]);
-						data.Rainmm = float.Parse(parts[15]);
-						data.Snowcm = float.Parse(parts[17]);
+						data.MaxTempC = float.Parse(parts[5], CultureInfo.InvariantCulture);
+						data.MinTempC = float.Parse(parts[7], CultureInfo.InvariantCulture);
+						data.Rainmm = float.Parse(parts[15], CultureInfo.InvariantCulture);
+						data.Snowcm = float.Parse(parts[17], CultureInfo.InvariantCulture);
 						// Max at noon, min at midnight, linear between. At 6:00 with max 20 and
 						// min 10, 20-10*6/12 = 15.
 						data.CurrentTempC = data.MaxTempC-(data.MaxTempC-data.MinTempC)*Math.Abs(date.Hour-12)/12;

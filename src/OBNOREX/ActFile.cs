@@ -48,10 +48,14 @@ namespace OBNOREX {
 		public void Write(String filenameWithPath) 
 		{
 			STFWriter f = new STFWriter(filenameWithPath);
-
-			Tr_Activity.WriteItem(f);
-
-			f.Close();
+			try
+			{
+				Tr_Activity.WriteItem(f);
+			}
+			finally
+			{
+				f.Close();
+			}
 		}
 	}
 
@@ -100,7 +104,8 @@ namespace OBNOREX {
 			f.WriteLine("Tr_Activity (");
 			f.WriteItem("	Serial", Serial);
 
-			Tr_Activity_Header.WriteItem(f);
+			if (Tr_Activity_Header != null)
+				Tr_Activity_Header.WriteItem(f);
 
 			Tr_Activity_File.WriteItem(f);
 
