@@ -597,10 +597,10 @@ namespace FixCoupling
                     stf.Write("\tInside");
                     stf.WriteLine(Inside);
                 }
-                foreach (string blowerLine in IntakePoints)
+                foreach (string intakePoint in IntakePoints)
                 {
                     stf.Write("\tIntakePoint ");
-                    stf.WriteLine(blowerLine);
+                    stf.WriteLine(intakePoint);
                 }
                 stf.WriteLine();
                 if (Sound != null)
@@ -616,14 +616,13 @@ namespace FixCoupling
 				
 		        // The first run moves the original to the backup. Later runs delete the current
 		        // file, so the backup always holds the oldest original.
-		        string exg = this.WagFilepath;			
-				string bak = BackupPath(exg);
+				string bak = BackupPath(WagFilepath);
 		        if (!System.IO.File.Exists(bak))
-		            System.IO.File.Move(exg,bak);
+		            System.IO.File.Move(WagFilepath,bak);
 		       else
-                System.IO.File.Delete(exg);
+                System.IO.File.Delete(WagFilepath);
     
-                System.IO.File.Move(tempname,exg);
+                System.IO.File.Move(tempname,WagFilepath);
             }
             
             public void RewriteSD()
