@@ -222,7 +222,7 @@ namespace GarraDor
 				MessageBox.Show( "Can't find NOTEPAD.EXE at " + processStartInfo.FileName, "Error");
 			else
 			{
-				Process process = Process.Start(processStartInfo);
+				Process.Start(processStartInfo);
 			}
 		}
 
@@ -255,7 +255,7 @@ namespace GarraDor
 				Notepad( briefingFilePath );
 		}
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void buttonCreate_Click(object sender, System.EventArgs e)
 		{
 			SelectorClass selector = (SelectorClass)comboBoxService.SelectedItem;
 			ActivityMaker activityMaker = new ActivityMaker();
@@ -403,7 +403,7 @@ namespace GarraDor
 				MessageBox.Show( "Can't find TRAIN.EXE at " + processStartInfo.FileName, "Error");
 			else
 			{
-				Process process = Process.Start(processStartInfo);
+				Process.Start(processStartInfo);
 			}
 		}
 
@@ -431,7 +431,7 @@ namespace GarraDor
 				MessageBox.Show( "Can't find IEXPLORE.EXE at " + processStartInfo.FileName, "Error");
 			else
 			{
-				Process process = Process.Start(processStartInfo);
+				Process.Start(processStartInfo);
 			}
 		}
 
@@ -500,7 +500,7 @@ namespace GarraDor
 			this.buttonCreate.TabIndex = 0;
 			this.buttonCreate.Text = "Create Activity";
 			this.toolTip1.SetToolTip(this.buttonCreate, "Create the specified activity.");
-			this.buttonCreate.Click += new System.EventHandler(this.button1_Click);
+			this.buttonCreate.Click += new System.EventHandler(this.buttonCreate_Click);
 			// 
 			// buttonRoster
 			// 
