@@ -204,7 +204,7 @@ namespace GarraDor
                 // random.
 
                 foreach (char c in s)
-                    sChecksum += (int) c;
+                    sChecksum += c;
                 
                 // Scrambles the consist number with shifts and XORs and folds in the car-ID
                 // checksum. With a = 5 and checksum 0: (5 << 2) & 63 is 20, 5 >> 3 is 0, and 5 ^
@@ -298,14 +298,14 @@ namespace GarraDor
                 if (max > 1 && !this.AvailableCars.Contains(car))
                     max = 1;
 
-                float carLength = (float) max * (float) car.Length;
+                float carLength = max * car.Length;
 
                 // A group that overruns is cut to the whole cars that fit, and setting length to
                 // -1 ends the loop. Example: 100 ft left, 40 ft cars, 4 wanted gives 2 cars. Fewer
                 // than one car's length left gives none.
                 if (length < carLength)
                 {
-                    max = (int) (length / (float) car.Length);
+                    max = (int) (length / car.Length);
                     length = -1;
                 }
                 else
@@ -355,7 +355,7 @@ namespace GarraDor
 
             // If trainLength is shorter than the caboose, length is already at or below zero. The
             // loop body still runs once, but a negative car count adds nothing.
-            length -= (float)caboose.Length;
+            length -= caboose.Length;
 
             // The caboose is always element 0. When the departure track is split, it therefore
             // heads the north-track cut.
@@ -412,11 +412,11 @@ namespace GarraDor
                 if (i >  1  && !this.AvailableCars.Contains(car))
                     i = 1;
 
-                float carLength = i * (float) car.Length;
+                float carLength = i * car.Length;
 
                 if (length < carLength)
                 {
-                    i = (int) (length / (float) car.Length);
+                    i = (int) (length / car.Length);
                     length = -1;
                 }
                 else
@@ -517,7 +517,7 @@ namespace GarraDor
                 {
                     waybills.Add(new Waybill(car,stationEE,shipment.Destination));
                     // Length is charged per car placed, so the while test sees the true remainder.
-                    length -= (float) car.Length;
+                    length -= car.Length;
                 }
 
             }
@@ -675,11 +675,11 @@ namespace GarraDor
                 if (max > 1 && !this.AvailableCars.Contains(car))
                     max = 1;
 
-                float carLength = (float) max * (float) car.Length;
+                float carLength = max * car.Length;
 
                 if (length < carLength)
                 {
-                    max = (int) (length / (float) car.Length);
+                    max = (int) (length / car.Length);
                     length = -1;
                 }
                 else
@@ -755,11 +755,11 @@ namespace GarraDor
                 if (max > 1 && !this.AvailableCars.Contains(car))
                     max = 1;
 
-                float carLength = (float) max * (float) car.Length;
+                float carLength = max * car.Length;
 
                 if (length < carLength)
                 {
-                    max = (int) (length / (float) car.Length);
+                    max = (int) (length / car.Length);
                     length = -1;
                 }
                 else
@@ -781,7 +781,7 @@ namespace GarraDor
                 Waybill waybill = (Waybill) waybills[j];
                 CarData car = waybill.Car;
 
-                length -= (float) car.Length;
+                length -= car.Length;
 
                 // if length less than zero then we've found our spot
 
@@ -820,7 +820,7 @@ namespace GarraDor
                 return;
 
             // Fills only up to 70% of the track length.
-            float length = (float) track.Length * 0.70f;
+            float length = track.Length * 0.70f;
 
             // Randomize a string of units, so the next 600' of track is 20-49 then
             // a cut of 8-14 then 20-49 then cut of 8-14.
@@ -832,7 +832,7 @@ namespace GarraDor
                 float carLength;
 
                 // Gap of 0 to 49 ft before each cut, since Next excludes 50.
-                float space = (float) Random.Next(0,50);
+                float space = Random.Next(0,50);
 
                 length -= space;
 
@@ -855,7 +855,7 @@ namespace GarraDor
                 if (i > 1 && !this.AvailableCars.Contains(car))
                     i = 1;
 
-                carLength = i * (float) car.Length;
+                carLength = i * car.Length;
 
                 length -= carLength;
 
@@ -893,7 +893,7 @@ namespace GarraDor
                 float carLength;
 
                 // Gaps here are 0 to 199 ft and cuts are 8 to 24 cars, over the full track length.
-                float space = (float) Random.Next(0,200);
+                float space = Random.Next(0,200);
 
                 length -= space;
 
@@ -910,7 +910,7 @@ namespace GarraDor
                 if (i > 1 && !this.AvailableCars.Contains(car))
                     i = 1;
 
-                carLength = i * (float) car.Length;
+                carLength = i * car.Length;
 
                 length -= carLength;
 
@@ -979,7 +979,7 @@ namespace GarraDor
                 // Each placement takes a random share of the spot's remaining room.
                 length *= (float) Random.NextDouble();
 
-                int carCount = (int) (length / (float) car.Length);
+                int carCount = (int) (length / car.Length);
 
                 // An empty spot always gets at least one car, even if that car is longer than the
                 // remaining room.
@@ -996,7 +996,7 @@ namespace GarraDor
                     for (int i = 0;i < carCount;i++)
                         record.Waybills.Add(new Waybill(car,spot,shipment.Destination));
 
-                    record.LengthUsed += (float) car.Length * (float) carCount;
+                    record.LengthUsed += car.Length * carCount;
                     // n drops only when cars are placed, so the loop runs until that many
                     // placements succeed.
                     n--;
@@ -1093,7 +1093,7 @@ namespace GarraDor
 
                 // Room left in cars. This goes negative once the spot is overfilled, and then
                 // nothing is placed.
-                int maxCars = (int) ((spot.Length - record.LengthUsed) / (float) car.Length);
+                int maxCars = (int) ((spot.Length - record.LengthUsed) / car.Length);
 
                 // An empty spot still gets one car even when none fits.
                 if (maxCars == 0 && record.Waybills.Count == 0)
@@ -1118,7 +1118,7 @@ namespace GarraDor
                     for (int i = 0;i < n;i++)
                         record.Waybills.Add(new Waybill(car,spot,randomShipment.Destination));
 
-                    float carsLength = (float) car.Length * (float) n;
+                    float carsLength = car.Length * n;
 
                     record.LengthUsed += carsLength;
                     
@@ -1319,12 +1319,12 @@ namespace GarraDor
 
             // The bool tells the activity file whether engines face north. A single car always
             // gets position 0.
-            int ns = actFile.Tr_Activity.Tr_Activity_File.AddStaticConsist(p.TileX,
+            int conid = actFile.Tr_Activity.Tr_Activity_File.AddStaticConsist(p.TileX,
                  p.TileZ,p.X,p.Z,spot.Direction,
                  waybill.Car.Trainset,
                  engineFacing == Facing.North, spot.Description);
 
-            waybill.ID.A = ns;
+            waybill.ID.A = conid;
             waybill.ID.B = 0;
 
             return;
@@ -1340,12 +1340,12 @@ namespace GarraDor
 
             RosterRecord(spot,waybill);
 
-            int ns = actFile.Tr_Activity.Tr_Activity_File.AddStaticConsist(p.TileX,
+            int conid = actFile.Tr_Activity.Tr_Activity_File.AddStaticConsist(p.TileX,
                 p.TileZ,p.X,p.Z,spot.Direction,
                  waybill.Car.Trainset,
                  engineFacing == Facing.North, spot.Description);
 
-            waybill.ID.A = ns;
+            waybill.ID.A = conid;
             waybill.ID.B = 0;
 
             return;
@@ -2591,7 +2591,7 @@ namespace GarraDor
 
             if (PlayerConsist == null)
             {
-                PlayerConsist = "T09";
+                PlayerConsist = activityName;
 
                 // Make sure we can get an engine near MCR later...
 
@@ -2622,16 +2622,16 @@ namespace GarraDor
 
             // Add a few random stops for hard...
 
-            int okay = 0;
+            int noStops = 0;
 
             // Easy gets no flag stops, Medium gets 2 or 3, and Hard gets 3 to 5.
             if (Difficulty == Difficulty.Medium)
-                okay = Random.Next(2,4);
+                noStops = Random.Next(2,4);
             else
             if (Difficulty == Difficulty.Hard)
-                okay = Random.Next(3,6);
+                noStops = Random.Next(3,6);
 
-            PlaceFlagStops(okay);
+            PlaceFlagStops(noStops);
 
             WriteActivity(activityName + ".act");
      
