@@ -167,8 +167,7 @@ namespace GarraDor
                 if (IsAARClass(car, AARClass))
                     choices.Add(car);
             if (choices.Count == 0) return null;
-            CarData chosenCar = (CarData)choices[Random.Next(choices.Count)];
-            return chosenCar;
+            return (CarData)choices[Random.Next(choices.Count)];
         }
 
         public CarData RandomCar(string AARClass, Spot source, Spot destination)
@@ -220,8 +219,7 @@ namespace GarraDor
                 if (car.IsOKForInterchange() && IsAARClass(car, AARClass))
                     icChoices.Add(car);
             if (icChoices.Count == 0) return null;
-            CarData chosenCar = (CarData)icChoices[Random.Next(icChoices.Count)];
-            return chosenCar;
+            return (CarData)icChoices[Random.Next(icChoices.Count)];
         }
 
         public CarData RandomNonInterchangeCar(string AARClass)
@@ -231,8 +229,7 @@ namespace GarraDor
                 if (!car.IsOKForInterchange() && IsAARClass(car, AARClass))
                     nonIcChoices.Add(car);
             if (nonIcChoices.Count == 0) return null;
-            CarData chosenCar = (CarData)nonIcChoices[Random.Next(nonIcChoices.Count)];
-            return chosenCar;
+            return (CarData)nonIcChoices[Random.Next(nonIcChoices.Count)];
         }
 
         Hashtable requests = null;

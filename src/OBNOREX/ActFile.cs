@@ -435,14 +435,12 @@ namespace OBNOREX {
 					// through to the exception.
 					if (e.GetType() == typeof(EventCategoryLocation))
                     {
-						EventCategoryLocation ecl = (EventCategoryLocation)e;
-						ecl.WriteItem(f);
+						((EventCategoryLocation)e).WriteItem(f);
 					}
 					else
 					if (e.GetType() == typeof(EventCategoryAction))
 					{
-						EventCategoryAction eca = (EventCategoryAction)e;
-						eca.WriteItem(f);
+						((EventCategoryAction)e).WriteItem(f);
 					}
 					else throw new Exception("Unknown event category");
 				}
