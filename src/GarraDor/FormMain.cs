@@ -172,18 +172,18 @@ namespace GarraDor
 			comboBoxService.Items.Clear();
 
 			string actPath = SOLLENEXFolder+"\\ACTIVITIES";
-			string trim;
+			string template;
 			SelectorClass selectorClass;
 			ActFile actFile;
 			foreach(string activity in Directory.GetFiles(actPath, "*.act") )
 			{
 				// Upper-cased so the exact, case-sensitive comparison against activityTemplates
 				// matches.
-				trim = Path.GetFileName(activity).ToUpper();
-				if( activityTemplateContains( trim ) )
+				template = Path.GetFileName(activity).ToUpper();
+				if( activityTemplateContains( template ) )
 				{
 					selectorClass = new SelectorClass();
-					selectorClass.ActivityTemplate = trim;
+					selectorClass.ActivityTemplate = template;
 					actFile = new ActFile(activity);
 					selectorClass.Name = actFile.Tr_Activity.Tr_Activity_Header.Name;
 					comboBoxService.Items.Add( selectorClass );
